@@ -276,7 +276,7 @@ namespace RATS3
 			m_settingsTab.Content = m_settingsView;
 
 			m_kameleonTab = m_mainstream.AddPage((int)PageNumbers.Kameleon);
-			m_kameleonTab.Content = new KameleonView();
+			m_kameleonTab.Content = new KameleonView() { DataContext = new KameleonViewModel() };
 
 			m_supportTab = m_mainstream.AddPage((int)PageNumbers.Support);
 			m_supportView = new SupportView();
@@ -517,8 +517,11 @@ namespace RATS3
 		/// <param name="e">Contains no event data.</param>
 		private void Event_FactoryReset(object sender, EventArgs e)
 		{
-			// Not guarded for factory mode, where m_programming is null.
-			m_programming.Reset();
+			// The programming page does not exist in factory mode.
+			if (!IsFactorySetting)
+			{
+				m_programming.Reset();
+			}
 		}
 
 		/// <summary>

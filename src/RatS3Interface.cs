@@ -14,11 +14,6 @@ using RawInputDevice = Saitek.Devices.RawInputDevice;
 using Device = Saitek.Devices.Device;
 using DeviceChangeEventArgs = Saitek.Devices.DeviceChangeEventArgs;
 
-using Cursor = RATS3.Pages.Programming.PMW3389.SensorSettings.Cursor;
-using Peripheral = RATS3.Pages.Programming.PMW3389.SensorSettings.Peripheral;
-using PrecisionAim = RATS3.Pages.Programming.PMW3389.SensorSettings.PrecisionAim;
-using Sensitivity = RATS3.Pages.Programming.PMW3389.SensorSettings.Sensitivity;
-
 namespace RATS3
 {
     public class RatS3Interface

@@ -1,8 +1,8 @@
 namespace RATS3.Views
 {
-    using Zalvazo.CustomArgs;
-    using Zalvazo.Interfaces;
-    using Zalvazo.ProfileEvents;
+    using Saitek.CustomArgs;
+    using Saitek.Interfaces;
+    using Saitek.ProfileEvents;
     using System.Windows.Controls;
 
     /// <summary>

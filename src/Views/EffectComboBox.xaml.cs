@@ -1,9 +1,9 @@
 namespace RATS3.Views
 {
-    using Zalvazo.CustomArgs;
-    using Zalvazo.Devices.Settings;
-    using Zalvazo.Interfaces;
-    using Zalvazo.ProfileEvents;
+    using Saitek.CustomArgs;
+    using Saitek.Devices.Settings;
+    using Saitek.Interfaces;
+    using Saitek.ProfileEvents;
     using System;
     using System.Windows;
     using System.Windows.Controls;

@@ -45,7 +45,7 @@ namespace RATS3.Views
         {
             InitializeComponent();
 
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
 
             w_customColour.DataContext = new ColourViewModel();
             

@@ -18,7 +18,7 @@ namespace RATS3.Views
             InitializeComponent();
             // The handler stays registered for the view's lifetime, so each language change
             // rewrites all three lines.
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             ApplyLocalization();
         }
 

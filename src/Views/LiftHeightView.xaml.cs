@@ -21,7 +21,7 @@ namespace RATS3.Views
         public LiftHeightView()
         {
             InitializeComponent();
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             // The slider reports a new distance here, and the handler copies it into the view
             // model as a ushort.
             w_liftHeight.ValueChangeEvent += W_liftHeight_ValueChangeEvent;

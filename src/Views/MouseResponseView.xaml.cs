@@ -18,7 +18,7 @@ namespace RATS3.Views
         public MouseResponseView()
         {
             InitializeComponent();
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             ApplyLocalization();
         }
 

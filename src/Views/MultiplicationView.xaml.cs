@@ -41,7 +41,7 @@ namespace RATS3.Views
             InitializeComponent();
             // Labels are set only on a language change, so w_dpiModeLabel stays empty until the
             // first one.
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
         }
 
         public ushort Multiplication

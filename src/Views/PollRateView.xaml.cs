@@ -3,7 +3,6 @@ using RATS3.ViewModels;
 using Saitek;
 using Saitek.CustomArgs;
 using Saitek.Interfaces;
-using Saitek.Profiles;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
@@ -19,7 +18,7 @@ namespace RATS3.Views
         {
             InitializeComponent();
             // The registration keeps this view subscribed for as long as the event source lives.
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             ApplyLocalization();
         }
 

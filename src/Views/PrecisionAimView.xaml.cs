@@ -18,7 +18,7 @@ namespace RATS3.Views
         public PrecisionAimView()
         {
             InitializeComponent();
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             ApplyLocalization();
 
             // Visibility drives IsActivated, so the view model is active only while this screen is

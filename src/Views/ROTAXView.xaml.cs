@@ -17,7 +17,7 @@ namespace RATS3.Views
             InitializeComponent();
             // The handler is registered here and never unregistered, so the event source keeps
             // this view alive and calls it for every language change.
-            ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
             ApplyLocalization();
         }
 

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-using Zalvazo.Branding.Mainstream;
-using Zalvazo.Branding.Mainstream.Profiles;
-using Zalvazo.RATPro;
+using Saitek.Branding.Mainstream;
+using Saitek.Branding.Mainstream.Profiles;
+using Saitek.RATPro;
 using Pr0fileEditorForms;
-using TorvavoNode.Schema.SD;
+using SaiNode.Schema.SD;
 
 
 namespace RATS3.Pages.Programming
@@ -21,7 +21,7 @@ namespace RATS3.Pages.Programming
 
 		RemoteProfile m_profileItemContextMenu = null;
 		byte m_selectedProfile = byte.MaxValue;
-		Zalvazo.ProfileControl.StoredProfiles.Profile m_storedProfile = new Zalvazo.ProfileControl.StoredProfiles.Profile(8);
+		Saitek.ProfileControl.StoredProfiles.Profile m_storedProfile = new Saitek.ProfileControl.StoredProfiles.Profile(8);
 
 		#endregion
 		#region Constructors
@@ -40,8 +40,8 @@ namespace RATS3.Pages.Programming
 		#endregion
 		#region Properties
 
-        public Zalvazo.Branding.Mainstream.Programming ProgrammingParent { private get; set; }
-		private Zalvazo.Devices.ProfileDevice ProfileDevice
+        public Saitek.Branding.Mainstream.Programming ProgrammingParent { private get; set; }
+		private Saitek.Devices.ProfileDevice ProfileDevice
 		{
 			get { return RatS3Interface.Instance.ProfileDevice; }
 		}
@@ -56,12 +56,16 @@ namespace RATS3.Pages.Programming
 		public void Initialize()
 		{
 			ApplyLocalizationStrings();
-			Zalvazo.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguagedChanged);
+			Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguagedChanged);
+			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionCommand.Register(Event_SetProgrammableSectionCommand);
+			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionFlag.Register(Event_SetProgrammableSectionFlag);
 		}
 
 		public void Uninitialize()
 		{
-			Zalvazo.ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguagedChanged);
+			Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguagedChanged);
+			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionCommand.Unregister(Event_SetProgrammableSectionCommand);
+			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionFlag.Unregister(Event_SetProgrammableSectionFlag);
 		}
 
 		public void ApplyLocalizationStrings()
@@ -128,16 +132,16 @@ namespace RATS3.Pages.Programming
 		/// fill several sections. Only Command and Directional roles set an assignment; other roles
 		/// leave their section unchanged.
 		/// </summary>
-		private void Event_SetProgrammableSectionCommand(ControlProgrammable control, Zalvazo.ProfileControl.StoredProfiles.Profile profile)
+		private void Event_SetProgrammableSectionCommand(ControlProgrammable control, Saitek.ProfileControl.StoredProfiles.Profile profile)
 		{
 			int keyCode;
 
-			foreach (KeyValuePair<int, Zalvazo.RATPro.ControlAssignment> item in RatS3Interface.Instance.ControlAssignments)
+			foreach (KeyValuePair<int, Saitek.RATPro.ControlAssignment> item in RatS3Interface.Instance.ControlAssignments)
 			{
 				if (item.Value.Id == control.Hid)
 				{
 					keyCode = item.Key;
-					Zalvazo.RATPro.ControlAssignment controlAssignment = item.Value;
+					Saitek.RATPro.ControlAssignment controlAssignment = item.Value;
 
 					switch (controlAssignment.Role)
 					{
@@ -159,28 +163,28 @@ namespace RATS3.Pages.Programming
 		/// Sets or clears only the Latched bit and keeps the other section flags, for every
 		/// assignment matching the control's Hid.
 		/// </summary>
-		private void Event_SetProgrammableSectionFlag(ControlButton control, Zalvazo.ProfileControl.StoredProfiles.Profile profile)
+		private void Event_SetProgrammableSectionFlag(ControlButton control, Saitek.ProfileControl.StoredProfiles.Profile profile)
 		{
 			int keyCode;
 
-			foreach (KeyValuePair<int, Zalvazo.RATPro.ControlAssignment> item in RatS3Interface.Instance.ControlAssignments)
+			foreach (KeyValuePair<int, Saitek.RATPro.ControlAssignment> item in RatS3Interface.Instance.ControlAssignments)
 			{
 				if (item.Value.Id == control.Hid)
 				{
 					keyCode = item.Key;
 					if (control.Latched == true)
 					{
-						profile.ProgrammableSections[keyCode].SectionFlags |= Zalvazo.ProfileControl.StoredProfiles.ProgrammableSection.Flags.Latched;
+						profile.ProgrammableSections[keyCode].SectionFlags |= Saitek.ProfileControl.StoredProfiles.ProgrammableSection.Flags.Latched;
 					}
 					else
 					{
-						profile.ProgrammableSections[keyCode].SectionFlags &= ~Zalvazo.ProfileControl.StoredProfiles.ProgrammableSection.Flags.Latched;
+						profile.ProgrammableSections[keyCode].SectionFlags &= ~Saitek.ProfileControl.StoredProfiles.ProgrammableSection.Flags.Latched;
 					}
 				}
 			}
 		}
 
-		private void Event_LanguagedChanged(Zalvazo.CustomArgs.NoArgs args)
+		private void Event_LanguagedChanged(Saitek.CustomArgs.NoArgs args)
 		{
 			ApplyLocalizationStrings();
 		}

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
-using Zalvazo.RATPro;
-using Zalvazo.Devices;
+using Saitek.RATPro;
+using Saitek.Devices;
 using Pr0fileEditorForms;
 
 namespace RATS3.Pages.Programming.PMW3389
