@@ -68,21 +68,24 @@ namespace RATS3.Properties {
         
         /// <summary>
         ///   Looks up a localized string similar to &lt;RATS3 Name=&quot;Default&quot;&gt;
+        ///  &lt;Controls&gt;
+        ///    &lt;Programmable Hid=&quot;90002&quot; /&gt;
+        ///    &lt;Programmable Hid=&quot;90003&quot; /&gt;
+        ///    &lt;Programmable Hid=&quot;90004&quot; /&gt;
+        ///    &lt;Programmable Hid=&quot;90005&quot; /&gt;
+        ///    &lt;Programmable Hid=&quot;90006&quot; /&gt;
+        ///    &lt;Programmable Hid=&quot;90008&quot; /&gt;
+        ///    &lt;Programmable Hid=&quot;10038&quot; /&gt;
+        ///    &lt;Button Hid=&quot;90002&quot; /&gt;
+        ///    &lt;Button Hid=&quot;90003&quot; /&gt;
+        ///    &lt;Button Hid=&quot;90004&quot; /&gt;
+        ///    &lt;Button Hid=&quot;90005&quot; /&gt;
+        ///    &lt;Button Hid=&quot;90006&quot; /&gt;
+        ///    &lt;Button Hid=&quot;90008&quot; /&gt;
+        ///  &lt;/Controls&gt;
         ///  &lt;Settings&gt;
         ///    &lt;DpiValues&gt;
-        ///      &lt;Dpi X=&quot;800&quot; Y=&quot;800&quot; Linked=&quot;True&quot; /&gt;
-        ///      &lt;Dpi X=&quot;1600&quot; Y=&quot;1600&quot; Linked=&quot;True&quot; /&gt;
-        ///      &lt;Dpi X=&quot;3200&quot; Y=&quot;3200&quot; Linked=&quot;True&quot; /&gt;
-        ///      &lt;Dpi X=&quot;7200&quot; Y=&quot;7200&quot; Linked=&quot;True&quot; /&gt;
-        ///    &lt;/DpiValues&gt;
-        ///    &lt;LedEffect Type=&quot;Constant&quot; Speed=&quot;4000&quot; Brightness=&quot;255&quot; /&gt;
-        ///    &lt;ColourZones&gt;
-        ///      &lt;Colour R=&quot;255&quot; G=&quot;0&quot; B=&quot;0&quot; /&gt;
-        ///      &lt;Colour R=&quot;255&quot; G=&quot;0&quot; B=&quot;0&quot; /&gt;
-        ///      &lt;Colour R=&quot;255&quot; G=&quot;0&quot; B=&quot;0&quot; /&gt;
-        ///      &lt;Colour R=&quot;255&quot; G=&quot;0&quot; B=&quot;0&quot; /&gt;
-        ///    &lt;/ColourZones&gt;
-        ///  &lt;/Settings [rest of string was truncated]&quot;;.
+        ///      &lt;Dpi X=&quot;800&quot; Y=&quot;800&quot; Linked=&quot;True&quot; [rest of string was truncated]&quot;;.
         /// </summary>
         internal static string Default {
             get {
@@ -137,15 +140,7 @@ namespace RATS3.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to &lt;Seed Name=&quot;RATS3&quot; Vid=&quot;12CF&quot; Pid=&quot;0CF1&quot;&gt;
-        ///  &lt;Control Hid=&quot;0x90002&quot; Role=&quot;Button&quot; Name=&quot;Right mouse button&quot; /&gt;
-        ///  &lt;Control Hid=&quot;0x90003&quot; Role=&quot;Button&quot; Name=&quot;Scroll wheel button&quot; /&gt;
-        ///  &lt;Control Hid=&quot;0x90004&quot; Role=&quot;Button&quot; Name=&quot;Back button&quot; /&gt;
-        ///  &lt;Control Hid=&quot;0x90005&quot; Role=&quot;Button&quot; Name=&quot;Forwards button&quot; /&gt;
-        ///  &lt;Control Hid=&quot;0x90006&quot; Role=&quot;Button&quot; Name=&quot;Precision aim button&quot; /&gt;
-        ///  &lt;Control Hid=&quot;0x90008&quot; Role=&quot;Button&quot; Name=&quot;DPI button&quot; /&gt;
-        ///  &lt;Control Hid=&quot;0x10038&quot; Role=&quot;Axis&quot; Name=&quot;Scroll wheel&quot; /&gt;
-        ///&lt;/Seed&gt;.
+        ///   Looks up a localized string similar to &lt;Seed Name=&quot;RATS3&quot; Vid=&quot;12CF&quot; Pid=&quot;0CF1&quot; /&gt;.
         /// </summary>
         internal static string Seed {
             get {

@@ -179,7 +179,6 @@ namespace RATS3.Tests
 				Rat.CalibrateSucceeded -= onSucceeded;
 			}
 
-			Assert.True(mouse.Calibrated);
 			Assert.Equal(2, applied);
 			Assert.Equal(3, mouse.GetSlot(0)[3]);
 		}

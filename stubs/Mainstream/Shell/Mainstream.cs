@@ -39,11 +39,6 @@ namespace Saitek.Branding.Mainstream
 		private readonly Grid m_overlay;
 
 		/// <summary>
-		/// True once the view has been initialized; the first Loaded sets it.
-		/// </summary>
-		private bool m_initialized;
-
-		/// <summary>
 		/// True once the view has been uninitialized; it is uninitialized only once.
 		/// </summary>
 		private bool m_uninitialized;
@@ -95,7 +90,7 @@ namespace Saitek.Branding.Mainstream
 			root.Children.Add(pageArea);
 			Content = root;
 
-			Loaded += Event_Loaded;
+			Initialized += Event_Initialized;
 			Unloaded += Event_Unloaded;
 		}
 
@@ -104,7 +99,8 @@ namespace Saitek.Branding.Mainstream
 		#region Events
 
 		/// <summary>
-		/// Raised on the first Loaded, after the explorer has loaded its default document.
+		/// Raised when the frame joins the window, before its first layout, after the explorer has
+		/// loaded its default document.
 		/// </summary>
 		public event EventHandler ViewInitialized;
 
@@ -255,19 +251,15 @@ namespace Saitek.Branding.Mainstream
 
 		#region Event Handlers
 
-		private void Event_Loaded(object sender, RoutedEventArgs e)
+		private void Event_Initialized(object sender, EventArgs e)
 		{
-			if (m_initialized)
-				return;
-
-			m_initialized = true;
 			LoadDefaultProfile();
 			ViewInitialized?.Invoke(this, EventArgs.Empty);
 		}
 
 		private void Event_Unloaded(object sender, RoutedEventArgs e)
 		{
-			if (!m_initialized || m_uninitialized)
+			if (!IsInitialized || m_uninitialized)
 				return;
 
 			m_uninitialized = true;

@@ -25,7 +25,7 @@ namespace Saitek.Devices
 		/// <summary>
 		/// The value of a feature that no button carries.
 		/// </summary>
-		public const byte UNASSIGNED = 0xFF;
+		private const byte UNASSIGNED = 0xFF;
 
 		private readonly Dictionary<Id, byte> m_assignments = new Dictionary<Id, byte>();
 

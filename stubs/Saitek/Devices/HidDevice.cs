@@ -62,11 +62,6 @@ namespace Saitek.Devices
 		public IList<Device> Interfaces { get; private set; }
 
 		/// <summary>
-		/// True while a calibration is running or has finished.
-		/// </summary>
-		public bool Calibrated { get; private set; }
-
-		/// <summary>
 		/// Fault injection: while set, data replies carry a wrong checksum and writes are not
 		/// acknowledged.
 		/// </summary>
@@ -249,7 +244,6 @@ namespace Saitek.Devices
 					if (argument == 0x07)
 					{
 						// The sensor measures the surface and reports its start and its success.
-						Calibrated = true;
 						Task.Run(() =>
 						{
 							SendInput(0x03, 0xAB, 0x00);

@@ -1,6 +1,8 @@
 // Stand-in for the framework's profile document: its name, commands, controls and device settings.
+using System;
 using System.Collections.Generic;
 using System.Xml;
+using SaiNode.Schema.SD;
 using Saitek.ProfileControl.StoredProfiles;
 
 namespace Saitek.ProfileEditorControl
@@ -29,7 +31,8 @@ namespace Saitek.ProfileEditorControl
 		public XmlElement Settings { get; set; }
 
 		/// <summary>
-		/// Reads a document: the root's Name attribute and its Settings element.
+		/// Reads a document: the root's Name attribute, its Controls (Programmable and Button
+		/// elements with a hexadecimal Hid) and its Settings element.
 		/// </summary>
 		public static ProfileDoc Load(string xml)
 		{
@@ -37,6 +40,14 @@ namespace Saitek.ProfileEditorControl
 			xmlDoc.LoadXml(xml);
 
 			ProfileDoc doc = new ProfileDoc(xmlDoc.DocumentElement.GetAttribute("Name"));
+			foreach (XmlElement control in xmlDoc.DocumentElement.SelectNodes("Controls/*"))
+			{
+				int hid = Convert.ToInt32(control.GetAttribute("Hid"), 16);
+				if (control.Name == "Programmable")
+					doc.Controls.Add(new ControlProgrammable(hid));
+				else if (control.Name == "Button")
+					doc.Controls.Add(new ControlButton(hid));
+			}
 			doc.Settings = xmlDoc.DocumentElement["Settings"];
 			return doc;
 		}
