@@ -31,13 +31,14 @@ namespace Saitek.Devices
 
 		#endregion
 
-		public HidDevice(string serial = "0001", byte firmwareVersion = 0x11)
+		public HidDevice()
 		{
-			FirmwareVersion = firmwareVersion;
+			// Each mouse gets link names of its own, as a second mouse plugged in would.
+			string instance = Guid.NewGuid().ToString("N");
 			Interfaces = new List<Device>()
 			{
-				new Device(this, 0x12CF, 0x0CF1, 0, 1, @"\\?\hid#vid_12cf&pid_0cf1&mi_00#" + serial),
-				new Device(this, 0x12CF, 0x0CF1, 1, 3, @"\\?\hid#vid_12cf&pid_0cf1&mi_01&col03#" + serial)
+				new Device(this, 0x12CF, 0x0CF1, 0, 1, @"\\?\hid#vid_12cf&pid_0cf1&mi_00#" + instance),
+				new Device(this, 0x12CF, 0x0CF1, 1, 3, @"\\?\hid#vid_12cf&pid_0cf1&mi_01&col03#" + instance)
 			};
 
 			for (byte slot = 0; slot < SLOT_COUNT; slot++)
@@ -49,7 +50,10 @@ namespace Saitek.Devices
 
 		#region Properties
 
-		public byte FirmwareVersion { get; set; }
+		/// <summary>
+		/// The firmware the mouse runs; the updater stand-in carries a newer one.
+		/// </summary>
+		public byte FirmwareVersion { get; } = 0x11;
 
 		/// <summary>
 		/// The slot the mouse is using.
