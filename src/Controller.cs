@@ -507,7 +507,11 @@ namespace RATS3
 		private void Event_LanguageChanged(NoArgs args)
 		{
 			ApplyLocalizationStrings();
-			m_update.ApplyLocalizationStrings();
+			// The update page does not exist in factory mode.
+			if (!IsFactorySetting)
+			{
+				m_update.ApplyLocalizationStrings();
+			}
 		}
 
 		/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the control library's settings page frame: the page, its description and the Apply, Reset and Reset-to-defaults buttons.
+// Stand-in for the control library's settings page frame: the page, its description and the Apply and Reset buttons.
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -7,8 +7,7 @@ namespace Saitek.WPF_ControlLib
 {
 	/// <summary>
 	/// Frames a settings page: shows the content, the description under it and a row of
-	/// Apply, Reset and Reset-to-factory-defaults buttons. A button is shown only while its
-	/// command is set.
+	/// Apply and Reset buttons. A button is shown only while its command is set.
 	/// </summary>
 	public class SettingsContentControl : ContentControl
 	{
@@ -31,9 +30,6 @@ namespace Saitek.WPF_ControlLib
 
 		public static readonly DependencyProperty ResetCommandProperty = DependencyProperty.Register(
 			"ResetCommand", typeof(ICommand), typeof(SettingsContentControl), new PropertyMetadata(null));
-
-		public static readonly DependencyProperty ResetToFactoryDefaultsCommandProperty = DependencyProperty.Register(
-			"ResetToFactoryDefaultsCommand", typeof(ICommand), typeof(SettingsContentControl), new PropertyMetadata(null));
 
 		#endregion
 
@@ -63,6 +59,7 @@ namespace Saitek.WPF_ControlLib
 			set { SetValue(ResetContentProperty, value); }
 		}
 
+		/// <summary>Set by the views; the frame has no button that shows it.</summary>
 		public object ResetToFactoryDefaultsContent
 		{
 			get { return GetValue(ResetToFactoryDefaultsContentProperty); }
@@ -81,13 +78,6 @@ namespace Saitek.WPF_ControlLib
 		{
 			get { return (ICommand)GetValue(ResetCommandProperty); }
 			set { SetValue(ResetCommandProperty, value); }
-		}
-
-		/// <summary>The Reset-to-factory-defaults button's command; the button is hidden while this is null.</summary>
-		public ICommand ResetToFactoryDefaultsCommand
-		{
-			get { return (ICommand)GetValue(ResetToFactoryDefaultsCommandProperty); }
-			set { SetValue(ResetToFactoryDefaultsCommandProperty, value); }
 		}
 
 		#endregion

@@ -15,11 +15,10 @@ namespace Saitek.Branding.Mainstream
 	/// </summary>
 	public class UpdateInformationEventArgs : EventArgs
 	{
-		public UpdateInformationEventArgs(PackageUpdate.PackageType packageType, bool updateAvaiable, Version newestVersion)
+		public UpdateInformationEventArgs(PackageUpdate.PackageType packageType, bool updateAvaiable)
 		{
 			PackageType = packageType;
 			UpdateAvaiable = updateAvaiable;
-			NewestVersion = newestVersion;
 		}
 
 		public PackageUpdate.PackageType PackageType { get; private set; }
@@ -28,11 +27,6 @@ namespace Saitek.Branding.Mainstream
 		/// True when the newest version found is newer than the one checked.
 		/// </summary>
 		public bool UpdateAvaiable { get; private set; }
-
-		/// <summary>
-		/// The newest version found, or null when none was found.
-		/// </summary>
-		public Version NewestVersion { get; private set; }
 	}
 
 	/// <summary>
@@ -190,7 +184,7 @@ namespace Saitek.Branding.Mainstream
 				: "Newest " + type + ": " + newest + (available ? " (update available)" : " (up to date)");
 			m_device.Text = string.Format("Device VID {0:X4} PID {1:X4}", vid, pid);
 
-			UpdateInformation?.Invoke(this, new UpdateInformationEventArgs(type, available, newest));
+			UpdateInformation?.Invoke(this, new UpdateInformationEventArgs(type, available));
 		}
 
 		#endregion

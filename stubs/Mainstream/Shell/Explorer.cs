@@ -1,4 +1,7 @@
-// Stand-in for the host shell's profile explorer: the current document and the panel showing it.
+// Stand-in for the host shell's profile explorer: the profile documents, the current one and the
+// panel listing them.
+using System;
+using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -8,15 +11,16 @@ using Saitek.ProfileEditorControl;
 namespace Saitek.Branding.Mainstream
 {
 	/// <summary>
-	/// The explorer of a control panel: the settings the plug-in gives it, the current document,
-	/// and the panel showing that document as an item with an Apply menu.
+	/// The explorer of a control panel: the settings the plug-in gives it, and the panel listing the
+	/// default document and the documents of the profile folder, each with an Apply menu. The
+	/// selected one is the current document.
 	/// </summary>
 	public class Explorer
 	{
 		#region Data Members
 
 		private readonly StackPanel m_panel;
-		private readonly ListBoxItem m_profileItem;
+		private readonly ListBox m_profiles;
 		private readonly ContextMenu m_menu;
 		private RemoteProfile m_mediator;
 		private ProfileDoc m_currentProfile;
@@ -30,14 +34,12 @@ namespace Saitek.Branding.Mainstream
 			m_menu = new ContextMenu();
 			m_menu.Opened += Event_Menu_Opened;
 
-			m_profileItem = new ListBoxItem() { ContextMenu = m_menu, Visibility = Visibility.Collapsed };
-			m_profileItem.MouseDoubleClick += Event_ProfileItem_MouseDoubleClick;
-
-			ListBox profiles = new ListBox() { Margin = new Thickness(4) };
-			profiles.Items.Add(m_profileItem);
+			m_profiles = new ListBox() { Margin = new Thickness(4), ContextMenu = m_menu, DisplayMemberPath = "CurrentProfile.Name" };
+			m_profiles.SelectionChanged += Event_Profiles_SelectionChanged;
+			m_profiles.MouseDoubleClick += Event_Profiles_MouseDoubleClick;
 
 			m_panel = new StackPanel() { Width = 220 };
-			m_panel.Children.Add(profiles);
+			m_panel.Children.Add(m_profiles);
 		}
 
 		#endregion
@@ -75,17 +77,11 @@ namespace Saitek.Branding.Mainstream
 		public string DefaultProfileData { get; set; }
 
 		/// <summary>
-		/// The document the explorer has open; the panel shows its name.
+		/// The document selected in the panel, or null.
 		/// </summary>
 		public ProfileDoc CurrentProfile
 		{
 			get { return m_currentProfile; }
-			set
-			{
-				m_currentProfile = value;
-				m_profileItem.Content = value == null ? null : value.CurrentProfile.Name;
-				m_profileItem.Visibility = value == null ? Visibility.Collapsed : Visibility.Visible;
-			}
 		}
 
 		/// <summary>
@@ -98,10 +94,40 @@ namespace Saitek.Branding.Mainstream
 
 		#endregion
 
+		#region Events
+
+		/// <summary>
+		/// Raised when another document becomes the current one.
+		/// </summary>
+		internal event EventHandler CurrentProfileChanged;
+
+		#endregion
+
 		#region Methods
 
 		/// <summary>
-		/// Adds an element to the panel, below the profile item.
+		/// Lists the default document, then each document of ProfileRootDirectory but the program
+		/// links file, and selects the default one.
+		/// </summary>
+		internal void LoadProfiles()
+		{
+			m_profiles.Items.Clear();
+			if (!string.IsNullOrEmpty(DefaultProfileData))
+				m_profiles.Items.Add(ProfileDoc.Load(DefaultProfileData));
+
+			if (Directory.Exists(ProfileRootDirectory))
+			{
+				foreach (string file in Directory.GetFiles(ProfileRootDirectory, "*.xml"))
+				{
+					if (!string.Equals(file, ProfileLinksFilename, StringComparison.OrdinalIgnoreCase))
+						m_profiles.Items.Add(ProfileDoc.Load(File.ReadAllText(file)));
+				}
+			}
+			m_profiles.SelectedIndex = m_profiles.Items.Count == 0 ? -1 : 0;
+		}
+
+		/// <summary>
+		/// Adds an element to the panel, below the profile list.
 		/// </summary>
 		internal void AddElement(UIElement element)
 		{
@@ -118,9 +144,15 @@ namespace Saitek.Branding.Mainstream
 				m_mediator.RaiseContextMenuOpened(m_mediator);
 		}
 
-		private void Event_ProfileItem_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		private void Event_Profiles_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			if (m_mediator != null)
+			m_currentProfile = m_profiles.SelectedItem as ProfileDoc;
+			CurrentProfileChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void Event_Profiles_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+		{
+			if (m_mediator != null && m_currentProfile != null)
 				m_mediator.RaiseApplyProfile();
 		}
 

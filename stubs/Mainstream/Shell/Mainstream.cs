@@ -74,6 +74,7 @@ namespace Saitek.Branding.Mainstream
 			DockPanel.SetDock(topBar, Dock.Top);
 
 			m_explorer = new Explorer();
+			m_explorer.CurrentProfileChanged += Event_Explorer_CurrentProfileChanged;
 			FrameworkElement explorerPanel = m_explorer.Panel;
 			explorerPanel.IsVisibleChanged += Event_ExplorerPanel_IsVisibleChanged;
 			DockPanel.SetDock(explorerPanel, Dock.Left);
@@ -100,7 +101,7 @@ namespace Saitek.Branding.Mainstream
 
 		/// <summary>
 		/// Raised when the frame joins the window, before its first layout, after the explorer has
-		/// loaded its default document.
+		/// listed its documents and opened the default one.
 		/// </summary>
 		public event EventHandler ViewInitialized;
 
@@ -199,7 +200,7 @@ namespace Saitek.Branding.Mainstream
 		}
 
 		/// <summary>
-		/// Adds an element to the explorer panel, below the profile item.
+		/// Adds an element to the explorer panel, below the profile list.
 		/// </summary>
 		public void AddExplorerUIElement(UIElement element)
 		{
@@ -217,19 +218,14 @@ namespace Saitek.Branding.Mainstream
 		}
 
 		/// <summary>
-		/// Loads the default document into the explorer and hands its settings to the device's
+		/// Hands the settings of the explorer's current document, when it has any, to the device's
 		/// sensor settings.
 		/// </summary>
-		private void LoadDefaultProfile()
+		private void LoadProfileSettings()
 		{
-			if (string.IsNullOrEmpty(Explorer.DefaultProfileData))
-				return;
-
-			ProfileDoc doc = ProfileDoc.Load(Explorer.DefaultProfileData);
-			Explorer.CurrentProfile = doc;
-
+			ProfileDoc doc = Explorer.CurrentProfile;
 			RatProInterface rat = RatProInterface.FromAlias(m_alias);
-			if (rat == null || doc.Settings == null)
+			if (rat == null || doc == null || doc.Settings == null)
 				return;
 
 			ISensorSettings settings = rat.GetSensorSettings(rat.Sensor);
@@ -253,7 +249,7 @@ namespace Saitek.Branding.Mainstream
 
 		private void Event_Initialized(object sender, EventArgs e)
 		{
-			LoadDefaultProfile();
+			m_explorer.LoadProfiles();
 			ViewInitialized?.Invoke(this, EventArgs.Empty);
 		}
 
@@ -274,6 +270,11 @@ namespace Saitek.Branding.Mainstream
 		private void Event_ExplorerToggle_Changed(object sender, RoutedEventArgs e)
 		{
 			m_explorer.Panel.Visibility = m_explorerToggle.IsChecked == true ? Visibility.Visible : Visibility.Collapsed;
+		}
+
+		private void Event_Explorer_CurrentProfileChanged(object sender, EventArgs e)
+		{
+			LoadProfileSettings();
 		}
 
 		private void Event_ExplorerPanel_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)

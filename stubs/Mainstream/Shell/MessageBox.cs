@@ -8,23 +8,13 @@ namespace Saitek.Branding.Mainstream
 	/// </summary>
 	public class MessageBox
 	{
-		private MessageBox(string title, string text)
-		{
-			Title = title;
-			Text = text;
-		}
-
-		public string Title { get; private set; }
-
-		public string Text { get; private set; }
-
 		/// <summary>
 		/// Writes "title: text" (only the text when the title is empty) and returns the message.
 		/// </summary>
 		public static MessageBox Show(string title, string text)
 		{
 			Console.Out.WriteLine(string.IsNullOrEmpty(title) ? text : title + ": " + text);
-			return new MessageBox(title, text);
+			return new MessageBox();
 		}
 	}
 }

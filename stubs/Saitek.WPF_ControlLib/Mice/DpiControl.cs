@@ -7,7 +7,7 @@ using System.Windows.Controls.Primitives;
 namespace Saitek.WPF_ControlLib.Mice
 {
 	/// <summary>
-	/// Edits one D.P.I. level: an X and a Y value between Minimum and Maximum. While IsLinked,
+	/// Edits one D.P.I. level: an X and a Y value between MINIMUM and MAXIMUM. While IsLinked,
 	/// Y follows X.
 	/// </summary>
 	[TemplatePart(Name = "PART_X", Type = typeof(RangeBase))]
@@ -22,17 +22,11 @@ namespace Saitek.WPF_ControlLib.Mice
 
 		public static readonly DependencyProperty YValueProperty = DependencyProperty.Register(
 			"YValue", typeof(ushort), typeof(DpiControl),
-			new FrameworkPropertyMetadata((ushort)50, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Event_RangeChanged));
+			new FrameworkPropertyMetadata((ushort)50, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Event_YValueChanged));
 
 		public static readonly DependencyProperty IsLinkedProperty = DependencyProperty.Register(
 			"IsLinked", typeof(bool), typeof(DpiControl),
 			new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, Event_IsLinkedPropertyChanged));
-
-		public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register(
-			"Minimum", typeof(ushort), typeof(DpiControl), new PropertyMetadata((ushort)50, Event_RangeChanged));
-
-		public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register(
-			"Maximum", typeof(ushort), typeof(DpiControl), new PropertyMetadata((ushort)12750, Event_RangeChanged));
 
 		public static readonly DependencyProperty AxesLabelProperty = DependencyProperty.Register(
 			"AxesLabel", typeof(string), typeof(DpiControl), new PropertyMetadata(null));
@@ -51,6 +45,10 @@ namespace Saitek.WPF_ControlLib.Mice
 			"IsLinkedChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DpiControl));
 
 		#endregion
+
+		/// <summary>The sliders' range.</summary>
+		private const ushort MINIMUM = 50;
+		private const ushort MAXIMUM = 12750;
 
 		private RangeBase m_xSlider;
 		private RangeBase m_ySlider;
@@ -81,18 +79,6 @@ namespace Saitek.WPF_ControlLib.Mice
 		{
 			get { return (bool)GetValue(IsLinkedProperty); }
 			set { SetValue(IsLinkedProperty, value); }
-		}
-
-		public ushort Minimum
-		{
-			get { return (ushort)GetValue(MinimumProperty); }
-			set { SetValue(MinimumProperty, value); }
-		}
-
-		public ushort Maximum
-		{
-			get { return (ushort)GetValue(MaximumProperty); }
-			set { SetValue(MaximumProperty, value); }
 		}
 
 		public string AxesLabel
@@ -155,8 +141,8 @@ namespace Saitek.WPF_ControlLib.Mice
 		}
 
 		/// <summary>
-		/// Puts the control's range and values on the sliders; the sliders' own changes meanwhile
-		/// (coercion while the range moves) are not taken back.
+		/// Puts the range and the control's values on the sliders; the sliders' own changes meanwhile
+		/// (coercion into the range) are not taken back.
 		/// </summary>
 		private void UpdateSliders()
 		{
@@ -178,8 +164,8 @@ namespace Saitek.WPF_ControlLib.Mice
 			{
 				return;
 			}
-			slider.Minimum = Minimum;
-			slider.Maximum = Maximum;
+			slider.Minimum = MINIMUM;
+			slider.Maximum = MAXIMUM;
 			slider.Value = value;
 		}
 
@@ -214,7 +200,7 @@ namespace Saitek.WPF_ControlLib.Mice
 			control.UpdateSliders();
 		}
 
-		private static void Event_RangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		private static void Event_YValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
 			((DpiControl)d).UpdateSliders();
 		}

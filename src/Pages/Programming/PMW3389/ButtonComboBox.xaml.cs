@@ -74,6 +74,7 @@ namespace RATS3.Pages.Programming.PMW3389
             w_forwardsButtonItem.Content = Localize.ForwardsButton;
             w_backButtonItem.Content = Localize.BackButton;
             w_dpiButtonItem.Content = Localize.DpiButton;
+            w_precsionAimItem.Content = Localize.PrecisionAim;
             w_scrollWheelForwardItem.Content = Localize.ScrollWheelForward;
             w_scrollWheelBackItem.Content = Localize.ScrollWheelBack;
 		}
