@@ -23,7 +23,6 @@ namespace Saitek.Branding.Mainstream
 		private readonly ListBox m_profiles;
 		private readonly ContextMenu m_menu;
 		private RemoteProfile m_mediator;
-		private ProfileDoc m_currentProfile;
 
 		#endregion
 
@@ -81,7 +80,7 @@ namespace Saitek.Branding.Mainstream
 		/// </summary>
 		public ProfileDoc CurrentProfile
 		{
-			get { return m_currentProfile; }
+			get { return m_profiles.SelectedItem as ProfileDoc; }
 		}
 
 		/// <summary>
@@ -146,13 +145,12 @@ namespace Saitek.Branding.Mainstream
 
 		private void Event_Profiles_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			m_currentProfile = m_profiles.SelectedItem as ProfileDoc;
 			CurrentProfileChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		private void Event_Profiles_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 		{
-			if (m_mediator != null && m_currentProfile != null)
+			if (m_mediator != null && CurrentProfile != null)
 				m_mediator.RaiseApplyProfile();
 		}
 

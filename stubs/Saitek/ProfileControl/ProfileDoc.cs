@@ -46,7 +46,6 @@ namespace Saitek.ProfileEditorControl
 			xmlDoc.LoadXml(xml);
 
 			ProfileDoc doc = new ProfileDoc(xmlDoc.DocumentElement.GetAttribute("Name"));
-			Dictionary<string, Command> commands = new Dictionary<string, Command>();
 			foreach (XmlElement element in xmlDoc.DocumentElement.SelectNodes("Commands/Command"))
 			{
 				Command command = new Command(element.GetAttribute("Name"));
@@ -61,7 +60,6 @@ namespace Saitek.ProfileEditorControl
 					}
 					command.SetActionBlock(Enum.Parse<ActionBlock.Type>(block.Name), new ActionBlock(actions.ToArray()));
 				}
-				commands[command.Name] = command;
 				doc.Commands.Add(command);
 			}
 
@@ -73,7 +71,7 @@ namespace Saitek.ProfileEditorControl
 					ControlProgrammable programmable = new ControlProgrammable(hid);
 					foreach (XmlElement assign in control.SelectNodes("Assign"))
 					{
-						Guid commandId = commands[assign.GetAttribute("Command")].Id;
+						Guid commandId = doc.Commands.First(c => c.Name == assign.GetAttribute("Command")).Id;
 						if (assign.HasAttribute("Direction"))
 							programmable.Assign(Enum.Parse<Directional.AxisDirection>(assign.GetAttribute("Direction")), commandId);
 						else
