@@ -702,6 +702,9 @@ namespace RATS3
             {
                 try
                 {
+                    // A listener left from an earlier arrival is released first.
+                    if (m_rawInputDevice != null)
+                        m_rawInputDevice.Dispose();
                     m_rawInputDevice = new RawInputDevice(e.Device.LinkName);
                     m_rawInputDevice.HidDataReceived += new EventHandler<HidDataEventArgs>(Event_HidDataReceived);
                     m_rawInputDevice.StartListenInput();
@@ -982,7 +985,7 @@ namespace RATS3
             {
                 UpdateProfileDataForPollRate(profileData, 0);
                 UpdateProfileDataForAngleSnap(profileData, 2);
-                UpdateProfileDataForDpi(profileData, 17);
+                UpdateProfileDataForDpi(profileData, 17, profileSlot);
                 // Button entries are reset to defaults first. Whichever of the two passes below
                 // runs second overwrites an entry that both passes claim.
                 ResetProfileDataForButton(profileData, 80);
@@ -1260,20 +1263,20 @@ namespace RATS3
         }
 
         /// <summary>
-        /// The low nibble of the byte at index holds the active DPI level. 0xFF in
+        /// The low nibble of the byte at index holds the slot's active DPI level. 0xFF in
         /// m_selectedDpiLevel means "not yet known". In that case the level is captured from the
         /// device data rather than written, so the device's current level is kept.
         /// </summary>
-        private void UpdateProfileDataForDpi(byte[] profileData, int index)
+        private void UpdateProfileDataForDpi(byte[] profileData, int index, byte profileSlot)
         {
-            if (m_selectedDpiLevel[m_selectedProfleSlot] != 0xFF)
+            if (m_selectedDpiLevel[profileSlot] != 0xFF)
             {
                 profileData[index] &= 0xF0;
-                profileData[index] |= m_selectedDpiLevel[m_selectedProfleSlot];
+                profileData[index] |= m_selectedDpiLevel[profileSlot];
             }
             else
             {
-                m_selectedDpiLevel[m_selectedProfleSlot] = Convert.ToByte(profileData[index] & 0x0F); ;
+                m_selectedDpiLevel[profileSlot] = Convert.ToByte(profileData[index] & 0x0F); ;
             }
 
             index += 1;

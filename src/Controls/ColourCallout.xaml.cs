@@ -95,6 +95,14 @@ namespace RATS3.Controls
             );
         }
 
+        /// <summary>
+        /// Each callout starts with a colour zone of its own, which a set or bound value replaces.
+        /// </summary>
+        public ColourCalloutControl()
+        {
+            ColourZone = new ColourViewModel();
+        }
+
 		/// <summary>
 		/// WPF property mapped to the dependancy property DefaultDisplayProperty
 		/// </summary>
@@ -132,9 +140,8 @@ namespace RATS3.Controls
         /// </summary>
         public ColourViewModel ColourZone
         {
-            // The registered default is a single ColourViewModel built once in the static
-            // constructor and shared by every instance that never has ColourZone set, so changes
-            // to it show in all of them.
+            // Never null: each instance starts with its own ColourViewModel, and the registered
+            // default is left for a binding that cannot resolve.
             get { return (ColourViewModel)GetValue(ColourZoneProperty); }
             set { SetValue(ColourZoneProperty, value); }
         }

@@ -34,10 +34,10 @@ namespace RATS3.ViewModels
             this.m_hardware = hardware;
             this.m_hardware.HardwareChanged += this.Event_DeviceStateChanged;
             
-            // Apply and Reset stay enabled while there is no hardware reference, since a null
-            // reference counts as different.
+            // Apply stays enabled while there is no hardware reference, since a null reference
+            // counts as different. Reset needs a reference to go back to.
             this.ApplyCommand = new DelegateCommand(a => this.Command_Apply(), p => this.IsDifferentFromHardware);
-            this.ResetCommand = new DelegateCommand(a => this.Command_Reset(), p => this.IsDifferentFromHardware);
+            this.ResetCommand = new DelegateCommand(a => this.Command_Reset(), p => this.m_settingsReference != null && this.IsDifferentFromHardware);
         }
 
         /// <summary>
@@ -127,19 +127,21 @@ namespace RATS3.ViewModels
         /// </summary>
         private void Command_Apply()
         {
-            // Throws if no device event has created the reference yet; the extra byte holds report
-            // ID 12.
-            byte[] buffer = new byte[this.m_settingsReference.Size + 1];
-            this.m_settingsReference[DpiIndex] = this.m_dpiBrightness;
-            this.m_settingsReference[ModeIndex] = this.m_modeBrightness;
+            // The control values are written from a copy; the extra byte holds report ID 12.
+            LedBrightness values = new LedBrightness { this.m_dpiBrightness, this.m_modeBrightness };
+            byte[] buffer = new byte[values.Size + 1];
 
             buffer[0] = 12;
 
-            this.m_settingsReference.Serialize(ref buffer, 1);
+            values.Serialize(ref buffer, 1);
 
-            // The device is asked to persist only when SetFeature returns 0.
-            if (this.m_hardware.Device.SetFeature(buffer) == 0)
+            // Only when a device takes the values (SetFeature returns 0) do they become the
+            // hardware reference, and the device is asked to persist them.
+            if (this.m_hardware.Device != null && this.m_hardware.Device.SetFeature(buffer) == 0)
+            {
+                this.SaveToSettings();
                 this.m_hardware.SaveToDevice();
+            }
 
             this.ApplyCommand.RaiseCanExecuteChanged();
             this.ResetCommand.RaiseCanExecuteChanged();
@@ -150,7 +152,6 @@ namespace RATS3.ViewModels
         /// </summary>
         private void Command_Reset()
         {
-            // Throws if the reference is still null, which the CanExecute check allows.
             this.DpiBrightness = this.m_settingsReference[DpiIndex];
             this.ModeBrightness = this.m_settingsReference[ModeIndex];
         }

@@ -198,14 +198,14 @@ namespace RATS3.Views
             }
             else if (w_effectType.SelectedEffect == LedEffect.EffectType.Rainbow)
             {
-                // Rainbow is the only effect where the brightness slider changes the preview,
-                // because the brightness handler acts only for Rainbow.
+                // Rainbow is the only effect where the brightness slider changes the preview, so
+                // the zones glow at the slider's brightness, as the brightness handler sets it.
                 w_speedContainer.Visibility = Visibility.Visible;
                 w_brightnessContainer.Visibility = Visibility.Visible;
-                w_zoneOneRect.GlowOpacity = 1;
-                w_zoneTwoRect.GlowOpacity = 1;
-                w_zoneThreeRect.GlowOpacity = 1;
-                w_zoneFourRect.GlowOpacity = 1;
+                w_zoneOneRect.GlowOpacity = w_brightnessSlider.Value / 255;
+                w_zoneTwoRect.GlowOpacity = w_brightnessSlider.Value / 255;
+                w_zoneThreeRect.GlowOpacity = w_brightnessSlider.Value / 255;
+                w_zoneFourRect.GlowOpacity = w_brightnessSlider.Value / 255;
             }
             else
             {

@@ -40,11 +40,14 @@ namespace RATS3.Views
 
         private void LiftHeightView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
+            // The view model this view followed before stops reporting its applies here.
+            LiftHeightSettingVm old = (e.OldValue as LiftHeightSettingVm);
+            if (old != null)
+                old.ValueAppliedEvent -= Vm_ValueAppliedEvent;
+
             LiftHeightSettingVm vm = (DataContext as LiftHeightSettingVm);
             if (vm != null)
             {
-                // A view model that is assigned again gets this handler again, so one apply can
-                // then run it more than once.
                 vm.ValueAppliedEvent += Vm_ValueAppliedEvent;
                 // This cast assumes the stored ushort is a defined Distance value, because the
                 // cast does not check it.

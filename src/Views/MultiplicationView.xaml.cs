@@ -39,9 +39,9 @@ namespace RATS3.Views
         public MultiplicationView()
         {
             InitializeComponent();
-            // Labels are set only on a language change, so w_dpiModeLabel stays empty until the
-            // first one.
+            // Labels are set now and again on each language change.
             Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
+            Event_LanguageChanged(null);
         }
 
         public ushort Multiplication

@@ -33,8 +33,8 @@ namespace RATS3.Views
         }
 
         /// <summary>
-        /// Rebuilding the second list drops its current choice and always returns to the first,
-        /// per-profile entry, even when shared settings were chosen.
+        /// Rebuilding the second list drops its current choice and returns to the first entry of
+        /// the group chosen in the first list.
         /// </summary>
         void ApplyLocalization()
         {
@@ -67,6 +67,10 @@ namespace RATS3.Views
 
             // Select The First
             ComboBox_Second.SelectedIndex = 0;
+
+            // The shared group lists its own entries instead.
+            if (((ComboBoxItem)ComboBox_First.SelectedItem).Tag.Equals("CommonSettings"))
+                ComboBox_First_SelectionChanged(ComboBox_First, null);
 
             // Update
             UpdateCombox();

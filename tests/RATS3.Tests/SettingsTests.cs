@@ -78,6 +78,13 @@ namespace RATS3.Tests
 			hardware.Pid = 3313;
 			hardware.Vid = 4815;
 			LedBrightnessViewModel brightness = new LedBrightnessViewModel(hardware);
+
+			// Before the mouse has been read there is nothing to go back to, and nothing to write to.
+			Assert.False(brightness.ResetCommand.CanExecute(null));
+			brightness.DpiBrightness = 100;
+			brightness.ApplyCommand.Execute(null);
+			Assert.Equal(new byte[] { 255, 255 }, mouse.LedBrightness);
+
 			hardware.Initialize();
 
 			try
@@ -99,6 +106,15 @@ namespace RATS3.Tests
 
 				Assert.Equal(30, brightness.DpiBrightness);
 				Assert.Equal(40, brightness.ModeBrightness);
+
+				// Unplugged, the change is not written, so it stays pending and Reset undoes it.
+				HidManager.Detach();
+				brightness.DpiBrightness = 100;
+				brightness.ApplyCommand.Execute(null);
+
+				Assert.True(brightness.ApplyCommand.CanExecute(null));
+				brightness.ResetCommand.Execute(null);
+				Assert.Equal(255, brightness.DpiBrightness);
 			}
 			finally
 			{
