@@ -383,8 +383,7 @@ namespace RATS3
 		/// </summary>
 		private void CheckForFirmwareUpdate()
 		{
-			Uri uri;
-			uri = new Uri(System.Reflection.Assembly.GetEntryAssembly().GetName().CodeBase);
+			Uri uri = new Uri(System.Reflection.Assembly.GetEntryAssembly().GetName().CodeBase);
 
 			// The updater is expected in the same folder as the entry assembly.
 			string fwUpdatePath = Path.Combine(new FileInfo(uri.LocalPath).Directory.FullName, "GALRAZO S3 Firmware Update Tool.exe");

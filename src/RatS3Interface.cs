@@ -1276,7 +1276,7 @@ namespace RATS3
             }
             else
             {
-                m_selectedDpiLevel[profileSlot] = Convert.ToByte(profileData[index] & 0x0F); ;
+                m_selectedDpiLevel[profileSlot] = Convert.ToByte(profileData[index] & 0x0F);
             }
 
             index += 1;
@@ -1367,10 +1367,10 @@ namespace RATS3
             }
 
             profileData[index++] = FUNCTIONCODE_KEYBOARD;
-            profileData[index++] = Convert.ToByte(modifierUsageCodeBitMask);
-            profileData[index++] = Convert.ToByte(usageCodes[0]);
-            profileData[index++] = Convert.ToByte(usageCodes[1]);
-            profileData[index++] = Convert.ToByte(usageCodes[2]);
+            profileData[index++] = modifierUsageCodeBitMask;
+            profileData[index++] = usageCodes[0];
+            profileData[index++] = usageCodes[1];
+            profileData[index++] = usageCodes[2];
         }
 
         /// <summary>
@@ -1529,8 +1529,7 @@ namespace RATS3
         /// </summary>
         private void UpdateProfileDataForRotax(byte[] profileData, int index)
         {
-            SByte rotax = (SByte)Convert.ToInt16((byte)m_sensorSettings.SensorData.Rotax.Angle);
-            profileData[index] = (byte)rotax;
+            profileData[index] = (byte)m_sensorSettings.SensorData.Rotax.Angle;
         }
 
         /// <summary>

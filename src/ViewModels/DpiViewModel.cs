@@ -17,10 +17,10 @@ namespace RATS3.ViewModels
         /// Defaults are copied into fresh objects rather than shared, so editing a mode can never
         /// change these templates.
         /// </summary>
-        static readonly private ObservableDpiValue DefaultModeOne = new ObservableDpiValue((ushort)800, (ushort)800, true);
-        static readonly private ObservableDpiValue DefaultModeTwo = new ObservableDpiValue((ushort)1600, (ushort)1600, true);
-        static readonly private ObservableDpiValue DefaultModeThree = new ObservableDpiValue((ushort)3200, (ushort)3200, true);
-        static readonly private ObservableDpiValue DefaultModeFour = new ObservableDpiValue((ushort)7200, (ushort)7200, true);
+        static readonly private ObservableDpiValue DefaultModeOne = new ObservableDpiValue(800, 800, true);
+        static readonly private ObservableDpiValue DefaultModeTwo = new ObservableDpiValue(1600, 1600, true);
+        static readonly private ObservableDpiValue DefaultModeThree = new ObservableDpiValue(3200, 3200, true);
+        static readonly private ObservableDpiValue DefaultModeFour = new ObservableDpiValue(7200, 7200, true);
 
         private List<ObservableDpiValue> m_localValues;
         private DpiValues m_settingsReference;

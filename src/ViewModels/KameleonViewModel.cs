@@ -38,36 +38,29 @@ namespace RATS3.ViewModels
         {
             get
             {
-                try
+                if (this.m_settings == null)
+                    return false;
+
+                if (this.m_settings.LedEffect == null)
+                    return false;
+
+                if (this.m_settings.ColourZones == null)
+                    return false;
+
+                // Effect, brightness and speed are compared first, because any mismatch there
+                // is enough to enable Reset.
+                if (this.m_effect != this.m_settings.LedEffect.CurrentEffectType ||
+                    this.m_brightness != this.m_settings.LedEffect.Brightness ||
+                    this.m_speed != this.m_settings.LedEffect.Speed)
+                    return true;
+
+                // Assumes four zones on both sides; a shorter ColourZones list throws here.
+                for (int i = 0; i < 4; i++)
                 {
-                    if (this.m_settings == null)
-                        return false;
-
-                    if (this.m_settings.LedEffect == null)
-                        return false;
-
-                    if (this.m_settings.ColourZones == null)
-                        return false;
-
-                    // Effect, brightness and speed are compared first, because any mismatch there
-                    // is enough to enable Reset.
-                    if (this.m_effect != this.m_settings.LedEffect.CurrentEffectType ||
-                        this.m_brightness != this.m_settings.LedEffect.Brightness ||
-                        this.m_speed != this.m_settings.LedEffect.Speed)
+                    if (this.m_colours[i].R != m_settings.ColourZones[i].R ||
+                        this.m_colours[i].G != m_settings.ColourZones[i].G ||
+                        this.m_colours[i].B != m_settings.ColourZones[i].B)
                         return true;
-
-                    // Assumes four zones on both sides; a shorter ColourZones list throws here.
-                    for (int i = 0; i < 4; i++)
-                    {
-                        if (this.m_colours[i].R != m_settings.ColourZones[i].R ||
-                            this.m_colours[i].G != m_settings.ColourZones[i].G ||
-                            this.m_colours[i].B != m_settings.ColourZones[i].B)
-                            return true;
-                    }
-                }
-                catch (Exception e)
-                {
-                    throw e;
                 }
                 return false;
             }
@@ -146,7 +139,7 @@ namespace RATS3.ViewModels
         public KameleonViewModel()
             : base()
         {
-            this.m_settings = ((SensorSettings)RatS3Interface.Instance.GetSensorSettings(RatProInterface.SupportedSensors.PMW3389));
+            this.m_settings = (SensorSettings)RatS3Interface.Instance.GetSensorSettings(RatProInterface.SupportedSensors.PMW3389);
             // Registers with the settings so this view model takes part in profile save, load and
             // device apply.
             this.m_settings.AddProfileSetting(this);
@@ -307,12 +300,12 @@ namespace RATS3.ViewModels
 
             for (int i = 0; i < this.m_colours.Count; i++)
             {
-                this.m_settings.ColourZones[i].R = (ushort)this.m_colours[i].R;
-                this.m_settings.ColourZones[i].G = (ushort)this.m_colours[i].G;
-                this.m_settings.ColourZones[i].B = (ushort)this.m_colours[i].B;
+                this.m_settings.ColourZones[i].R = this.m_colours[i].R;
+                this.m_settings.ColourZones[i].G = this.m_colours[i].G;
+                this.m_settings.ColourZones[i].B = this.m_colours[i].B;
             }
 
-            this.m_settings.LedEffect.Brightness = (ushort)this.Brightness;
+            this.m_settings.LedEffect.Brightness = this.Brightness;
             this.m_settings.LedEffect.Speed = this.Speed;
             this.m_settings.LedEffect.CurrentEffectType = this.EffectType;
 

@@ -166,7 +166,7 @@ namespace RATS3.ViewModels
             }
             else
             {
-                byte[] buffer = this.m_hardware.Device.GetFeature((byte)12);
+                byte[] buffer = this.m_hardware.Device.GetFeature(12);
 
                 if (this.m_settingsReference == null)
                     this.m_settingsReference = new LedBrightness();

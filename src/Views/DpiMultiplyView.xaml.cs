@@ -1,7 +1,6 @@
 namespace RATS3.Views
 {
     using Saitek.CustomArgs;
-    using Saitek.Interfaces;
     using Saitek.ProfileEvents;
     using System.Windows.Controls;
 
@@ -20,7 +19,7 @@ namespace RATS3.Views
             this.InitializeComponent();
             // The view registers for language changes and never unregisters, so the event source
             // keeps a reference to it for as long as that source lives.
-            EventsInstance.Events.LanguageChanged.Register((Handler<NoArgs>)this.Event_LanguageChanged);
+            EventsInstance.Events.LanguageChanged.Register(this.Event_LanguageChanged);
             this.ApplyLocalization();
         }
 
@@ -36,7 +35,7 @@ namespace RATS3.Views
             // text always shows in upper case whatever the language.
             this.w_settingsContainer.ResetToFactoryDefaultsContent = Pr0fileEditorForms.Localize.Reset.ToUpper();
             this.w_multiplierLabel.Text = "Multiplier".ToUpper();
-            this.TextBlock_Line1.Text = "DPI MULTIPLY".ToUpper();
+            this.TextBlock_Line1.Text = "DPI MULTIPLY";
             this.TextBlock_Line2.Text = Pr0fileEditorForms.Localize.ProfiledSettings.ToUpper();
             this.TextBlock_Line3.Text = Pr0fileEditorForms.Localize.DPIMultiplyDescription;
         }

@@ -1,7 +1,6 @@
 namespace RATS3.Views
 {
     using Saitek.CustomArgs;
-    using Saitek.Interfaces;
     using Saitek.ProfileEvents;
     using System.Windows;
     using System.Windows.Controls;
@@ -20,7 +19,7 @@ namespace RATS3.Views
             // The language handler is registered before the first localization call, so a language
             // change after this point reaches ApplyLocalization through the handler.
             this.InitializeComponent();
-            EventsInstance.Events.LanguageChanged.Register((Handler<NoArgs>)this.Event_LanguageChanged);
+            EventsInstance.Events.LanguageChanged.Register(this.Event_LanguageChanged);
             this.ApplyLocalization();
             this.IsVisibleChanged += this.DpiSwitchView_IsVisibleChanged;
         }

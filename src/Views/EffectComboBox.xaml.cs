@@ -2,7 +2,6 @@ namespace RATS3.Views
 {
     using Saitek.CustomArgs;
     using Saitek.Devices.Settings;
-    using Saitek.Interfaces;
     using Saitek.ProfileEvents;
     using System;
     using System.Windows;
@@ -43,7 +42,7 @@ namespace RATS3.Views
             this.w_colourChase.Tag = LedEffect.EffectType.ColorChase;
             this.w_colourCycle.Tag = LedEffect.EffectType.ColorCycle;
             this.w_rainbow.Tag     = LedEffect.EffectType.Rainbow;
-            EventsInstance.Events.LanguageChanged.Register((Handler<NoArgs>)this.Event_LanguageChanged);
+            EventsInstance.Events.LanguageChanged.Register(this.Event_LanguageChanged);
             this.ApplyLocalization();
         }
         

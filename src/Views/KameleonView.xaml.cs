@@ -361,8 +361,6 @@ namespace RATS3.Views
             var animation1 = new ColorAnimationUsingKeyFrames();
             Storyboard.SetTarget(animation1, w_zoneOneRect);
             Storyboard.SetTargetProperty(animation1, new PropertyPath(BackgroundColourEffectsControl.VisibleColourProperty));
-
-            var converter = new Converters.SaitekColourToColor();
             
             // Colours are read from each callout's zone at build time. Later zone edits reach the
             // preview only through Event_ColourChanged.
@@ -435,8 +433,6 @@ namespace RATS3.Views
             var animation1 = new ColorAnimationUsingKeyFrames();
             Storyboard.SetTarget(animation1, w_zoneOneRect);
             Storyboard.SetTargetProperty(animation1, new PropertyPath(BackgroundColourEffectsControl.VisibleColourProperty));
-
-            var converter = new Converters.SaitekColourToColor();
 
             animation1.KeyFrames.Add(new SplineColorKeyFrame(Color.FromRgb(w_zoneOne.ColourZone.R, w_zoneOne.ColourZone.G, w_zoneOne.ColourZone.B), KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(0))));
             animation1.KeyFrames.Add(new SplineColorKeyFrame(Color.FromRgb(w_zoneOne.ColourZone.R, w_zoneOne.ColourZone.G, w_zoneOne.ColourZone.B), KeyTime.FromTimeSpan(TimeSpan.FromMilliseconds(300))));

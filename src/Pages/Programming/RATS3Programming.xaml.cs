@@ -211,7 +211,7 @@ namespace RATS3.Pages.Programming
 			}
 			else
 			{
-				RatS3Interface.Instance.SelectedProfile = (byte)0;
+				RatS3Interface.Instance.SelectedProfile = 0;
 			}
 		}
 

@@ -97,7 +97,7 @@ namespace RATS3.Pages.Programming.PMW3389
         /// </summary>
         protected void OnButtonIdPropertyChanged(RatS3Interface.ButtonId oldValue, RatS3Interface.ButtonId newValue)
         {
-            switch ((RatS3Interface.ButtonId)newValue)
+            switch (newValue)
             {
                 case RatS3Interface.ButtonId.DpiButton:
                     w_buttonSelection.SelectedItem = w_dpiButtonItem;
