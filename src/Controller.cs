@@ -251,9 +251,9 @@ namespace RATS3
 			slotIndicator.Margin = new Thickness(0, 4, 50, 0);
 			m_mainstream.AddUIElement(slotIndicator);
 
-			// The 0 and 4 appear to be the first slot and the slot count. They match the four
-			// colours of the slot indicator above.
-			m_profileUpload = new ProfileUpload(0, 4, new FourColour(), RatS3Interface.Instance, false);
+			// Every slot from the first is offered, one for each of the slot indicator's four
+			// colours.
+			m_profileUpload = new ProfileUpload(0, RatS3Interface.NUMBER_OF_PROFILE_SLOTS, new FourColour(), RatS3Interface.Instance, false);
 			m_mainstream.AddExplorerUIElement(m_profileUpload);
 
 			m_mainstream.Explorer_IsVisible_Changed += Event_Explorer_IsVisible_Changed;

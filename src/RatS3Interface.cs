@@ -1608,10 +1608,10 @@ namespace RATS3
         {
             Dictionary<ButtonId, byte[]> defaultData = new Dictionary<ButtonId, byte[]>()
             {
-                { ButtonId.RightMouseButton, new byte[] {0x01,0x02,0x00,0x00,0x00}},
-                { ButtonId.ScrollWheelClick, new byte[] {0x01,0x04,0x00,0x00,0x00}},
-                { ButtonId.Back, new byte[] {0x01,0x08,0x00,0x00,0x00}},
-                { ButtonId.Forwards, new byte[] {0x01,0x10,0x00,0x00,0x00}},
+                { ButtonId.RightMouseButton, new byte[] {FUNCTIONCODE_MOUSE,0x02,0x00,0x00,0x00}},
+                { ButtonId.ScrollWheelClick, new byte[] {FUNCTIONCODE_MOUSE,0x04,0x00,0x00,0x00}},
+                { ButtonId.Back, new byte[] {FUNCTIONCODE_MOUSE,0x08,0x00,0x00,0x00}},
+                { ButtonId.Forwards, new byte[] {FUNCTIONCODE_MOUSE,0x10,0x00,0x00,0x00}},
                 { ButtonId.PrecisionAimButton, new byte[] {0x10,0x04,0x04,0x00,0x00}},
                 { ButtonId.DpiButton, new byte[] {0x0B,0x00,0x00,0x00,0x00}},
                 { ButtonId.ScrollWheelForwards, new byte[] {0x00,0x00,0x00,0x00,0x00}},

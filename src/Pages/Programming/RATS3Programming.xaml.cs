@@ -21,7 +21,7 @@ namespace RATS3.Pages.Programming
 
 		RemoteProfile m_profileItemContextMenu = null;
 		byte m_selectedProfile = byte.MaxValue;
-		Saitek.ProfileControl.StoredProfiles.Profile m_storedProfile = new Saitek.ProfileControl.StoredProfiles.Profile(8);
+		Saitek.ProfileControl.StoredProfiles.Profile m_storedProfile = new Saitek.ProfileControl.StoredProfiles.Profile(RatS3Interface.PROGRAMMABLE_SECTION_COUNT);
 
 		#endregion
 		#region Constructors
@@ -205,7 +205,7 @@ namespace RATS3.Pages.Programming
 		/// </summary>
 		private void Event_ProfileIndicator_Click(object sender, RoutedEventArgs e)
 		{
-			if (RatS3Interface.Instance.SelectedProfile + 1 < 4)
+			if (RatS3Interface.Instance.SelectedProfile + 1 < RatS3Interface.NUMBER_OF_PROFILE_SLOTS)
 			{
 				RatS3Interface.Instance.SelectedProfile++;
 			}
