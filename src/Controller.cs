@@ -243,7 +243,7 @@ namespace RATS3
 				return m_mainstream;
 			}
 
-			CheckAndCreateControlerProfileDirectory();
+			CheckAndCreateControllerProfileDirectory();
 
 			ProfileSlotIndicator slotIndicator = new ProfileSlotIndicator(RatS3Interface.Instance, new FourColour());
 			slotIndicator.HorizontalAlignment = HorizontalAlignment.Right;
@@ -340,7 +340,7 @@ namespace RATS3
 		/// <summary>
 		/// Checks for the existence of the controller's control panel and if it does not exist it creates it
 		/// </summary>
-		private void CheckAndCreateControlerProfileDirectory()
+		private void CheckAndCreateControllerProfileDirectory()
 		{
 			if (!Directory.Exists(ControllerProfileDirectory))
 			{

@@ -60,7 +60,7 @@ namespace RATS3
         private RawInputDevice m_rawInputDevice = null;
         private ButtonId[] m_buttonIdMap = null;
         private List<byte>[] m_profileData = null;
-        private byte m_selectedProfleSlot;
+        private byte m_selectedProfileSlot;
         private byte[] m_selectedDpiLevel = null;
 
         public RatS3Interface()
@@ -451,7 +451,7 @@ namespace RATS3
                                 oReport[1] == 0xC6)
                             {
                                 profileSlot = oReport[2];
-                                m_selectedProfleSlot = profileSlot;
+                                m_selectedProfileSlot = profileSlot;
                                 oResult = true;
                             }
                             else
@@ -484,7 +484,7 @@ namespace RATS3
                     byte[] report = new byte[4] { 0x0C, 0xC4, 0x07, profileSlot };
                     if (ProfileDevice.SetFeature(report) == 0)
                     {
-                        m_selectedProfleSlot = profileSlot;
+                        m_selectedProfileSlot = profileSlot;
                         oResult = true;
                     }
                 }
@@ -600,7 +600,7 @@ namespace RATS3
         /// </summary>
         public byte[] GetCurrentProfileData()
         {
-            return GetProfileData(m_selectedProfleSlot);
+            return GetProfileData(m_selectedProfileSlot);
         }
 
         public bool ReloadData()
@@ -763,7 +763,7 @@ namespace RATS3
             {
                 // The level is recorded against the slot currently known here, so a profile change
                 // that has not been processed yet files it under the old slot.
-                m_selectedDpiLevel[m_selectedProfleSlot] = e.Data[2];
+                m_selectedDpiLevel[m_selectedProfileSlot] = e.Data[2];
             }
         }
 
@@ -1344,7 +1344,7 @@ namespace RATS3
                         {
                             List<Saitek.ProfileControl.StoredProfiles.Action> actions = actionBlock.Children.GroupBy(a => a.Usage).Select(g => g.First()).ToList();
 
-                            int modifiers = 0;
+                            int usageIndex = 0;
                             foreach (Saitek.ProfileControl.StoredProfiles.Action action in actions)
                             {
                                 if (action.Usage >= 0xE0 && action.Usage <= 0xE7)
@@ -1358,7 +1358,7 @@ namespace RATS3
                                     // GetProgrammedButtonFunctionCode only picks the keyboard path
                                     // when there are at most 3 such usages, which keeps this index
                                     // inside usageCodes.
-                                    usageCodes[modifiers++] = Convert.ToByte(action.Usage);
+                                    usageCodes[usageIndex++] = Convert.ToByte(action.Usage);
                                 }
                             }
                         }

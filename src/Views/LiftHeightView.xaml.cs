@@ -75,10 +75,10 @@ namespace RATS3.Views
         private void W_liftHeight_ValueChangeEvent(LiftHeight.Distance val)
         {
             // With no LiftHeightSettingVm bound, slider changes are dropped and nothing is stored.
-            LiftHeightSettingVm i = (DataContext as LiftHeightSettingVm);
-            if (i != null)
+            LiftHeightSettingVm vm = DataContext as LiftHeightSettingVm;
+            if (vm != null)
             {
-                i.Value = (ushort)val;
+                vm.Value = (ushort)val;
             }
         }
 

@@ -51,7 +51,7 @@ namespace RATS3.Views
             w_container.SettingDescription = Localize.PrecisionAimDescription;
             // The button list builds its own localized item strings, so it must be refreshed along
             // with this view's labels.
-            w_butttonSelection.ApplyLocalizationStrings();
+            w_buttonSelection.ApplyLocalizationStrings();
             w_container.ResetContent = Localize.Reset.ToUpper();
             w_dpiControl.AxesLabel = Localize.Axes.ToUpper();
             w_dpiControl.AxisLabel = Localize.Axis.ToUpper();
@@ -70,7 +70,7 @@ namespace RATS3.Views
         private void Event_ButtonSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // The preview image follows the selected button, and only this handler updates it.
-            w_butttonSelection.SetImage(w_precisionButtonImage);
+            w_buttonSelection.SetImage(w_precisionButtonImage);
         }
 
         private void Event_IsLinkedChanged(object sender, RoutedEventArgs e)

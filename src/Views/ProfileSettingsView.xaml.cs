@@ -34,10 +34,10 @@ namespace RATS3.Views
         /// </summary>
         void ApplyLocalization()
         {
-            this.Button_WindowsSettingsCommand.Content = Localize.Apply.ToUpper();
+            this.Button_ApplyCommand.Content = Localize.Apply.ToUpper();
             this.Button_ResetMouseCommand.Content = Localize.ResetToFactoryDefaults.ToUpper();
 
-            this.ButtonBorder_WindowsSettingsCommand.Content = Localize.Apply.ToUpper();
+            this.ButtonBorder_ApplyCommand.Content = Localize.Apply.ToUpper();
             this.ButtonBorder_ResetMouseCommand.Content = Localize.ResetToFactoryDefaults.ToUpper();
         }
 
@@ -73,21 +73,21 @@ namespace RATS3.Views
 
             // Default to the plain buttons; only the sensitivity, sensitivity-multiply and
             // precision-aim panels switch to the bordered pair below.
-            Button_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Visible;
+            Button_ApplyCommand.Visibility = System.Windows.Visibility.Visible;
             Button_ResetMouseCommand.Visibility = System.Windows.Visibility.Visible;
 
             // Each command has two button variants, and exactly one of each pair is visible after
             // this method runs.
-            ButtonBorder_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Collapsed;
+            ButtonBorder_ApplyCommand.Visibility = System.Windows.Visibility.Collapsed;
             ButtonBorder_ResetMouseCommand.Visibility = System.Windows.Visibility.Collapsed;
 
             switch (tag)
             {
                 case "w_dpiTab":
                     w_dpiTab.Visibility = System.Windows.Visibility.Visible;
-                    Button_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Collapsed;
+                    Button_ApplyCommand.Visibility = System.Windows.Visibility.Collapsed;
                     Button_ResetMouseCommand.Visibility = System.Windows.Visibility.Collapsed;
-                    ButtonBorder_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Visible;
+                    ButtonBorder_ApplyCommand.Visibility = System.Windows.Visibility.Visible;
                     ButtonBorder_ResetMouseCommand.Visibility = System.Windows.Visibility.Visible;
                     break;
 
@@ -97,17 +97,17 @@ namespace RATS3.Views
 
                 case "w_dpiMultiplyTab":
                     w_dpiMultiplyTab.Visibility = System.Windows.Visibility.Visible;
-                    Button_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Collapsed;
+                    Button_ApplyCommand.Visibility = System.Windows.Visibility.Collapsed;
                     Button_ResetMouseCommand.Visibility = System.Windows.Visibility.Collapsed;
-                    ButtonBorder_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Visible;
+                    ButtonBorder_ApplyCommand.Visibility = System.Windows.Visibility.Visible;
                     ButtonBorder_ResetMouseCommand.Visibility = System.Windows.Visibility.Visible;
                     break;
 
                 case "w_precisionAim":
                     w_precisionAim.Visibility = System.Windows.Visibility.Visible;
-                    Button_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Collapsed;
+                    Button_ApplyCommand.Visibility = System.Windows.Visibility.Collapsed;
                     Button_ResetMouseCommand.Visibility = System.Windows.Visibility.Collapsed;
-                    ButtonBorder_WindowsSettingsCommand.Visibility = System.Windows.Visibility.Visible;
+                    ButtonBorder_ApplyCommand.Visibility = System.Windows.Visibility.Visible;
                     ButtonBorder_ResetMouseCommand.Visibility = System.Windows.Visibility.Visible;
                     break;
 

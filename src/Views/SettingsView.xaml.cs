@@ -57,7 +57,7 @@ namespace RATS3.Views
 
             // Second            
             ComboBox_Second.Items.Clear();
-            // These tags must match the cases in UpdateCombox and in SetIndexByTag, or the choice
+            // These tags must match the cases in UpdateComboBox and in SetIndexByTag, or the choice
             // shows no panel.
             ComboBox_Second.Items.Add(new ComboBoxItem() { Content = Localize.MouseResponseDpi.ToUpper(), Tag = "w_dpiTab" });
             ComboBox_Second.Items.Add(new ComboBoxItem() { Content = Localize.DpiSwitch.ToUpper(), Tag = "w_dpiSwitchTab" });
@@ -73,7 +73,7 @@ namespace RATS3.Views
                 ComboBox_First_SelectionChanged(ComboBox_First, null);
 
             // Update
-            UpdateCombox();
+            UpdateComboBox();
         }
 
         void Event_LanguageChanged(NoArgs argument)
@@ -89,10 +89,10 @@ namespace RATS3.Views
         void ComboBox_Second_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (ComboBox_Second.SelectedItem == null) return;
-            UpdateCombox();
+            UpdateComboBox();
         }
 
-        void UpdateCombox()
+        void UpdateComboBox()
         {
             // Assumes a selected item whose tag is set; callers check for null before calling.
             string tag = ((ComboBoxItem)ComboBox_Second.SelectedItem).Tag.ToString();

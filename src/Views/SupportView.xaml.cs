@@ -41,7 +41,7 @@ namespace RATS3.Views
         public void Initialize()
         {
             // Register for localization
-            EventsInstance.Events.LanguageChanged.Register(new Saitek.Interfaces.Handler<NoArgs>(Event_LanguagedChanged));
+            EventsInstance.Events.LanguageChanged.Register(new Saitek.Interfaces.Handler<NoArgs>(Event_LanguageChanged));
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace RATS3.Views
         public void Uninitialize()
         {
             // Unregister
-            EventsInstance.Events.LanguageChanged.Unregister(new Saitek.Interfaces.Handler<NoArgs>(Event_LanguagedChanged));
+            EventsInstance.Events.LanguageChanged.Unregister(new Saitek.Interfaces.Handler<NoArgs>(Event_LanguageChanged));
         }
         #endregion Public Methods
 
@@ -68,7 +68,7 @@ namespace RATS3.Views
         }
         #endregion Private Methods
 
-        private void Event_LanguagedChanged(NoArgs args)
+        private void Event_LanguageChanged(NoArgs args)
         {
             // Localize
             ApplyLocalizationStrings();

@@ -56,14 +56,14 @@ namespace RATS3.Pages.Programming
 		public void Initialize()
 		{
 			ApplyLocalizationStrings();
-			Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguagedChanged);
+			Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Register(Event_LanguageChanged);
 			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionCommand.Register(Event_SetProgrammableSectionCommand);
 			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionFlag.Register(Event_SetProgrammableSectionFlag);
 		}
 
 		public void Uninitialize()
 		{
-			Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguagedChanged);
+			Saitek.ProfileEvents.EventsInstance.Events.LanguageChanged.Unregister(Event_LanguageChanged);
 			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionCommand.Unregister(Event_SetProgrammableSectionCommand);
 			Saitek.ProfileEvents.EventsInstance.Events.SetProgrammableSectionFlag.Unregister(Event_SetProgrammableSectionFlag);
 		}
@@ -184,7 +184,7 @@ namespace RATS3.Pages.Programming
 			}
 		}
 
-		private void Event_LanguagedChanged(Saitek.CustomArgs.NoArgs args)
+		private void Event_LanguageChanged(Saitek.CustomArgs.NoArgs args)
 		{
 			ApplyLocalizationStrings();
 		}

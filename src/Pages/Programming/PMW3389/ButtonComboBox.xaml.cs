@@ -32,7 +32,7 @@ namespace RATS3.Pages.Programming.PMW3389
             w_forwardsButtonImage.Tag = RatS3Interface.ButtonId.Forwards;
             w_backButtonImage.Tag = RatS3Interface.ButtonId.Back;
             w_dpiButtonImage.Tag = RatS3Interface.ButtonId.DpiButton;
-            w_precsionAimImage.Tag = RatS3Interface.ButtonId.PrecisionAimButton;
+            w_precisionAimImage.Tag = RatS3Interface.ButtonId.PrecisionAimButton;
             w_scrollWheelForwardImage.Tag = RatS3Interface.ButtonId.ScrollWheelForwards;
             w_scrollWheelBackImage.Tag = RatS3Interface.ButtonId.ScrollWheelBack;
             
@@ -74,7 +74,7 @@ namespace RATS3.Pages.Programming.PMW3389
             w_forwardsButtonItem.Content = Localize.ForwardsButton;
             w_backButtonItem.Content = Localize.BackButton;
             w_dpiButtonItem.Content = Localize.DpiButton;
-            w_precsionAimItem.Content = Localize.PrecisionAim;
+            w_precisionAimItem.Content = Localize.PrecisionAim;
             w_scrollWheelForwardItem.Content = Localize.ScrollWheelForward;
             w_scrollWheelBackItem.Content = Localize.ScrollWheelBack;
 		}
@@ -112,7 +112,7 @@ namespace RATS3.Pages.Programming.PMW3389
                     break;
 
                 case RatS3Interface.ButtonId.PrecisionAimButton:
-                    w_buttonSelection.SelectedItem = w_precsionAimItem;
+                    w_buttonSelection.SelectedItem = w_precisionAimItem;
                     break;
 
                 case RatS3Interface.ButtonId.RightMouseButton:
