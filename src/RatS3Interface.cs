@@ -510,27 +510,27 @@ namespace RATS3
             {
                 if (ProfileDevice != null)
                 {
-                    byte[] oReport0 = new byte[47];
+                    byte[] nameBlock = new byte[47];
 
-                    oReport0[0] = (byte)(profileName.Length * 2);
-                    Saitek.ProfileControl.StoredProfiles.ProfileStrings.SetString(oReport0, 1, profileName);
+                    nameBlock[0] = (byte)(profileName.Length * 2);
+                    Saitek.ProfileControl.StoredProfiles.ProfileStrings.SetString(nameBlock, 1, profileName);
 
                     List<byte> report = new List<byte>();
                     report.Add(0x06);
                     report.Add(0x00);
                     report.Add(profileSlot);
-                    report.Add(GetCheckSum(oReport0, 0, 47));
-                    report.AddRange(oReport0);
+                    report.Add(GetCheckSum(nameBlock, 0, 47));
+                    report.AddRange(nameBlock);
 
                     if (ProfileDevice.SetFeature(report.ToArray(), 300, 0) == 0)
                     {
                         for (int i = 0; i < 5 && oResult == false; i++)
                         {
-                            byte[] oReport1 = ProfileDevice.GetFeature(0x0C);
-                            if (oReport1[0] == 0xB0 &&
-                                oReport1[1] == 0x06 &&
-                                oReport1[2] == profileSlot &&
-                                oReport1[3] == oReport1[4])
+                            byte[] response = ProfileDevice.GetFeature(0x0C);
+                            if (response[0] == 0xB0 &&
+                                response[1] == 0x06 &&
+                                response[2] == profileSlot &&
+                                response[3] == response[4])
                             {
                                 oResult = true;
                             }
@@ -837,8 +837,8 @@ namespace RATS3
             {
                 if (ProfileDevice != null)
                 {
-                    byte[] report0 = new byte[4] { 0x0C, 0xC4, 0x0C, profileSlot };
-                    if (ProfileDevice.SetFeature(report0, 100, 0) == 0)
+                    byte[] report = new byte[4] { 0x0C, 0xC4, 0x0C, profileSlot };
+                    if (ProfileDevice.SetFeature(report, 100, 0) == 0)
                     {
                         for (int i = 0; i < 10 && oResult == false; i++)
                         {
@@ -897,11 +897,11 @@ namespace RATS3
                     {
                         for (int i = 0; i < 5 && oResult == false; i++)
                         {
-                            byte[] oReport1 = ProfileDevice.GetFeature(0x0C);
-                            if (oReport1[0] == 0xB0 &&
-                                oReport1[1] == 0x05 &&
-                                oReport1[2] == profileSlot &&
-                                oReport1[3] == oReport1[4])
+                            byte[] response = ProfileDevice.GetFeature(0x0C);
+                            if (response[0] == 0xB0 &&
+                                response[1] == 0x05 &&
+                                response[2] == profileSlot &&
+                                response[3] == response[4])
                             {
                                 oResult = true;
                             }
