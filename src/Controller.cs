@@ -60,7 +60,7 @@ namespace RATS3
 		#region Data Members
 
 		/// <summary>
-		/// True if this instance of the control panel as rendered
+		/// True if this instance of the control panel has rendered
 		/// </summary>
 		private bool m_visualsRendered;
 
@@ -125,12 +125,12 @@ namespace RATS3
         private SupportView m_supportView;
 
 		/// <summary>
-		/// The PackageUpdate branding version which hilds the update page
+		/// The PackageUpdate branding version which holds the update page
 		/// </summary>
 		private PackageUpdate m_update;
 
 		/// <summary>
-		/// The view model for common settings view that allows specific progammable settings to be edited without a profile loaded
+		/// The view model for common settings view that allows specific programmable settings to be edited without a profile loaded
 		/// </summary>
 		private CommonSettingsViewModel m_commonSettingsVM;
 
@@ -303,7 +303,7 @@ namespace RATS3
 		}
 
 		/// <summary>
-		/// Setups up all the dependency injection objects in rather else.
+		/// Sets up the dependency injection objects before anything else.
 		/// </summary>
 		private void SetupDependencies()
 		{
@@ -571,7 +571,7 @@ namespace RATS3
 		}
 
 		/// <summary>
-		/// Attachs the RAT's message pump to the control panel
+		/// Attaches the RAT's message pump to the control panel
 		/// </summary>
 		/// <param name="sender">Contains the mainstream controller object which was used to host the control panel.</param>
 		/// <param name="e">Contains the new size of the element</param>
@@ -596,7 +596,7 @@ namespace RATS3
 		/// Used here to update the loaded profile when the explorer is opened.
 		/// </summary>
 		/// <param name="sender">Contains the parent Mainstream control within the explorer.</param>
-		/// <param name="e">Contains the previous and new values of of the explorers IsVisibleChanged property.</param>
+		/// <param name="e">Contains the previous and new values of the explorer's IsVisibleChanged property.</param>
 		private void Event_Explorer_IsVisible_Changed(object sender, DependencyPropertyChangedEventArgs e)
 		{
 			// Runs on both showing and hiding of the explorer, because the new value is not

@@ -59,7 +59,7 @@ namespace RATS3.Controls
 
 
 		/// <summary>
-		/// WPF property mapped to the dependancy property VisibleColourProperty
+		/// WPF property mapped to the dependency property VisibleColourProperty
 		/// </summary>
 		public Color VisibleColour
 		{
@@ -71,7 +71,7 @@ namespace RATS3.Controls
 
 
 		/// <summary>
-		/// WPF property mapped to the dependancy property GlowOpacityProperty
+		/// WPF property mapped to the dependency property GlowOpacityProperty
 		/// </summary>
 		public double GlowOpacity
 		{

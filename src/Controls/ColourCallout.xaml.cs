@@ -104,7 +104,7 @@ namespace RATS3.Controls
         }
 
 		/// <summary>
-		/// WPF property mapped to the dependancy property DefaultDisplayProperty
+		/// WPF property mapped to the dependency property DefaultDisplayProperty
 		/// </summary>
         public object DefaultDisplay
         {
@@ -114,7 +114,7 @@ namespace RATS3.Controls
         }
 
         /// <summary>
-        /// WPF property mapped to the dependancy property OverDisplayProperty
+        /// WPF property mapped to the dependency property OverDisplayProperty
         /// </summary>
         public object OverDisplay
         {
@@ -125,7 +125,7 @@ namespace RATS3.Controls
         }
 
         /// <summary>
-        /// WPF property mapped to the dependancy property CheckedDisplayProperty
+        /// WPF property mapped to the dependency property CheckedDisplayProperty
         /// </summary>
         public object CheckedDisplay
         {
@@ -135,7 +135,7 @@ namespace RATS3.Controls
             set { SetValue(CheckedDisplayProperty, value); }
         }
         /// <summary>
-        /// WPF property mapped to the dependancy property ColourZoneProperty
+        /// WPF property mapped to the dependency property ColourZoneProperty
         /// The viewmodel for this colour zone.
         /// </summary>
         public ColourViewModel ColourZone
@@ -148,7 +148,7 @@ namespace RATS3.Controls
 
 
         /// <summary>
-        /// WPF property mapped to the dependancy property PathDataProperty
+        /// WPF property mapped to the dependency property PathDataProperty
         /// </summary>
         public Geometry PathData
         {
@@ -159,7 +159,7 @@ namespace RATS3.Controls
 
 
         /// <summary>
-        /// WPF property mapped to the dependancy property ContainerCanvasTopProperty
+        /// WPF property mapped to the dependency property ContainerCanvasTopProperty
         /// This one needs to be passed to the containing canvas.
         /// </summary>
         public double ContainerCanvasTop 
@@ -171,7 +171,7 @@ namespace RATS3.Controls
         }
 
         /// <summary>
-        /// WPF property mapped to the dependancy property ContainerCanvasLeftProperty
+        /// WPF property mapped to the dependency property ContainerCanvasLeftProperty
         /// This one needs to be passed to the containing canvas.
         /// </summary>
         public double ContainerCanvasLeft

@@ -27,7 +27,7 @@ namespace RATS3.Views
 
 		#region Event Handlers
 		/// <summary>
-		/// Event_s the language changed.
+		/// Event handler for language changed.
 		/// </summary>
 		/// <param name="argument">The argument.</param>
 		private void Event_LanguageChanged(NoArgs argument)

@@ -22,7 +22,7 @@ namespace RATS3.Views
                                                                       Event_SelectedEffectPropertyChanged));
 
         /// <summary>
-        /// Dependency property for the slected effect changed event
+        /// Dependency property for the selected effect changed event
         /// </summary>
         public static readonly RoutedEvent SelectedEffectChangedEvent =
             EventManager.RegisterRoutedEvent("SelectedEffectChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler),
